@@ -38,7 +38,7 @@ public class GamePlay : MonoBehaviour
 
     //Not Core
     private bool purchase = false;
-    InAppPurchaser inapp;
+    IAPManager inapp;
 
     public enum GameOverType
     {

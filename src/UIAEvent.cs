@@ -1,0 +1,1 @@
+public enum UIAEvent { UIAIn, UIAOut }
