@@ -34,6 +34,13 @@ namespace UnityEngine
             return Enter<T>(copy);
         }
 
+        public static Object FindObjectOfType(Type type)
+        {
+            return EngineHost.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).FirstOrDefault(type.IsInstanceOfType);
+        }
+
+        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+
         public static void Destroy(Object obj)
         {
             if (obj) EngineHost.toDestroy.Add(obj);
