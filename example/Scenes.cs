@@ -141,7 +141,8 @@ public static class Scenes
         hud.lapsText = Make<Text>("Laps", hud.transform, 540, 1650);
         var comboReward = Make<Text>("ComboReward", hud.transform, 540, 1550);
         comboReward.transform.localScale = Vector3.zero;
-        comboReward.gameObject.AddComponent<ComboReward>().wait = 1;
+        hud.comboReward = comboReward.gameObject.AddComponent<ComboReward>();
+        hud.comboReward.wait = 1;
         hud.rewardText = rewardText;
         hud.wavePrefab = wave;
         hud.pivotRotation = pivot;

@@ -10,6 +10,7 @@ public class GameHud : MonoBehaviour {
 	public PivotRotation pivotRotation;
 	public GameObject contour;
 	public CanvasGroup pause;
+	public ComboReward comboReward;
 
 	private GameManager.GamePlayMode _playMode {
 		get { return GameManager.instance.gameMode; }
@@ -19,6 +20,7 @@ public class GameHud : MonoBehaviour {
 	void Start () {
 		pivotRotation.stateDidChanged += new StateChangedEvent (StateChanged);
 		pivotRotation.lapsDidChanged += new ValueChangedEvent (LapsChanged);
+		pivotRotation.lapsDidIncreased += new ValueChangedEvent (LapsIncreased);
 		// Endless mode shows infinity instead of a lap count.
 		lapsText.text = _playMode == GameManager.GamePlayMode.Classic ? GameSettings.settings.laps.ToString () : "∞";
 	}
@@ -27,6 +29,7 @@ public class GameHud : MonoBehaviour {
 		// Unsubscribing avoids calls into a destroyed HUD from the longer lived pivot.
 		pivotRotation.stateDidChanged -= new StateChangedEvent (StateChanged);
 		pivotRotation.lapsDidChanged -= new ValueChangedEvent (LapsChanged);
+		pivotRotation.lapsDidIncreased -= new ValueChangedEvent (LapsIncreased);
 	}
 
 	public void AddScore (int value) {
@@ -59,7 +62,7 @@ public class GameHud : MonoBehaviour {
 	}
 
 	public void LapsIncreased (int value) {
-		
+		comboReward.laps = value;
 	}
 
 	void Scale (GameObject obj) {

@@ -50,6 +50,7 @@ public class GameManager : MonoBehaviour {
 
 	void Init () {
 		soundManager = gameObject.GetComponent<SoundManager> ();
+		iapManager = InititalizeIAP ();
 	}
 
 	IAPManager InititalizeIAP () {

@@ -306,8 +306,6 @@ public class GamePlay : MonoBehaviour
 
     public void checkUserConfig() {
 
-        newuser();
-
         //check on remove ad or not
         if (AdDisplayer.Instance.isAdRemoved()) {
             locked.SetActive(false);
@@ -326,6 +324,8 @@ public class GamePlay : MonoBehaviour
 
             GameSettings.settings.swap = false;
         } 
+
+        newuser();
     }
 
     public void newuser() {

@@ -110,7 +110,7 @@ public class SceneTests : EngineTest
     }
 
     [Fact]
-    public void AChainMergeRaisesTheComboAndTheLaps()
+    public void AChainMergeRaisesTheComboAndTheLapsAndShowsTheGain()
     {
         Start();
         Do("wait 4");
@@ -122,6 +122,7 @@ public class SceneTests : EngineTest
         float laps = Pivot.laps;
         Do("tap");
         Assert.True(Saw(() => Pivot.laps > laps + 2, 4));
+        Assert.True(Saw(() => Text("ComboReward") == "+ 2 LAPS", 0.5f));
         Assert.Equal(8, Slot(0, 0).GetChildNumber());
         Assert.Equal("x2", Text("Combo"));
         Assert.Equal("12", Text("Score"));
@@ -158,8 +159,9 @@ public class SceneTests : EngineTest
     public void SwapWhenLockedShowsAnAdThatUnlocksItThenExchangesTheOrbs()
     {
         Start();
+        GameSettings.settings.playcount = 1;
         Do("wait 4");
-        GameSettings.settings.swap = false;
+        Assert.True(Object.FindObjectOfType<GamePlay>().locked.activeSelf);
         Do("click GamePlay OnSwap");
         Assert.True(GameSettings.settings.swap);
         Assert.False(Object.FindObjectOfType<GamePlay>().locked.activeSelf);
@@ -167,6 +169,19 @@ public class SceneTests : EngineTest
         Do("click GamePlay OnSwap", "wait 0.5");
         Assert.Equal(next, Player.Current().number);
         Assert.Equal(current, Player.Next().number);
+    }
+
+    [Fact]
+    public void ANewPlayersRoundStartsWithSwapUnlockedAndAReturningPlayersLocked()
+    {
+        Start();
+        Do("wait 0.1");
+        Assert.True(GameSettings.settings.swap);
+        Assert.Equal("unlocked", Player.State().Split("swap: ")[1].Split(' ')[0]);
+        GameSettings.settings.playcount = 1;
+        Do("load Game", "wait 0.1");
+        Assert.False(GameSettings.settings.swap);
+        Assert.Equal("locked", Player.State().Split("swap: ")[1].Split(' ')[0]);
     }
 
     [Fact]
@@ -214,6 +229,9 @@ public class SceneTests : EngineTest
         Do("click Settings OnSound", "click Settings OnCostumerSupport");
         Assert.False(GameSettings.settings.sound);
         Assert.Equal("mailto:support@orbstudio.example?subject=Hi&body=", Application.openedURL);
+        Environment.SetEnvironmentVariable("UNITY_PLATFORM", "IPhonePlayer");
+        Do("click Settings OnRestorePurchase");
+        Assert.Contains("RestorePurchases continuing: True", console.ToString());
         Do("click Settings OnClose", "wait 1.1");
         Assert.Equal(0, group.alpha);
     }
