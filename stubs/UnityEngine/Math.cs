@@ -7,7 +7,6 @@ namespace UnityEngine
     {
         public float x, y;
         public Vector2(float x, float y) { this.x = x; this.y = y; }
-        public Vector2 size { get { return this; } }
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
         public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
         public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
@@ -15,7 +14,6 @@ namespace UnityEngine
         public static Vector2 operator *(Vector2 a, float f) { return new Vector2(a.x * f, a.y * f); }
         public static Vector2 operator *(float f, Vector2 a) { return a * f; }
         public static float Distance(Vector2 a, Vector2 b) { return Vector3.Distance(a, b); }
-        public override string ToString() { return "(" + x.ToString("0.00") + ", " + y.ToString("0.00") + ")"; }
     }
 
     public struct Vector3
@@ -34,7 +32,6 @@ namespace UnityEngine
             Vector3 d = a - b;
             return (float)Math.Sqrt(d.x * d.x + d.y * d.y + d.z * d.z);
         }
-        public override string ToString() { return "(" + x.ToString("0.00") + ", " + y.ToString("0.00") + ", " + z.ToString("0.00") + ")"; }
     }
 
     public struct Color
@@ -45,10 +42,6 @@ namespace UnityEngine
         public static Color black { get { return new Color(0, 0, 0); } }
         public static Color red { get { return new Color(1, 0, 0); } }
         public static Color clear { get { return new Color(0, 0, 0, 0); } }
-        public static bool operator ==(Color p, Color q) { return p.r == q.r && p.g == q.g && p.b == q.b && p.a == q.a; }
-        public static bool operator !=(Color p, Color q) { return !(p == q); }
-        public override bool Equals(object o) { return o is Color c && c == this; }
-        public override int GetHashCode() { return (r, g, b, a).GetHashCode(); }
     }
 
     /// <summary>A rotation about z, all that a 2D scene turns by.</summary>
@@ -76,8 +69,6 @@ namespace UnityEngine
     {
         readonly float[] m;
         Matrix4x4(float[] m) { this.m = m; }
-
-        public float this[int row, int col] { get { return m[row * 4 + col]; } }
 
         public static Matrix4x4 Ortho(float left, float right, float bottom, float top, float zNear, float zFar)
         {
@@ -144,8 +135,7 @@ namespace UnityEngine
 
     public static class Random
     {
-        internal static System.Random source = new System.Random();
-        public static void InitState(int seed) { source = new System.Random(seed); }
+        static readonly System.Random source = new System.Random();
         public static int Range(int min, int max) { return min >= max ? min : source.Next(min, max); }
     }
 }
