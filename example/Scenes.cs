@@ -71,7 +71,7 @@ public static class Scenes
 
     static GameObject Orb(string name)
     {
-        var orb = Prefab<CircleColor>(name);
+        var orb = Make<CircleColor>(name).gameObject;
         orb.tag = "CircleColor";
         orb.AddComponent<SpriteRenderer>();
         orb.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController();
@@ -100,7 +100,7 @@ public static class Scenes
         camera.transform.position = new Vector3(0, 0, -10);
         camera.gameObject.AddComponent<CameraScale>().cam = camera;
 
-        var slot = Prefab<Circle>("Slot");
+        var slot = Make<Circle>("Slot").gameObject;
         slot.layer = SlotLayer;
         slot.AddComponent<CircleCollider2D>().radius = 0.5f;
         slot.GetComponent<Circle>().bgSprite = Make<SpriteRenderer>("bgSprite", slot.transform).gameObject;

@@ -26,11 +26,7 @@ namespace UnityEngine
         /// <summary>Takes the object and its children out of the scene: it gets no messages and is not found.</summary>
         public static GameObject Prefab(GameObject go)
         {
-            foreach (var o in go.transform.Tree())
-            {
-                o.prefab = true;
-                objects.Remove(o);
-            }
+            foreach (var o in go.transform.Tree()) objects.Remove(o);
             return go;
         }
 

@@ -136,7 +136,7 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
-        internal bool active = true, persistent, prefab;
+        internal bool active = true, persistent;
         public string tag = "Untagged";
         public int layer;
 
