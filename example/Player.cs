@@ -27,7 +27,8 @@ public static class Player
                 EngineHost.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
                 return;
             case "tap":
-                Object.FindObjectOfType<Background>().OnPointerClick(new PointerEventData());
+                var board = Object.FindObjectOfType<Background>() ?? throw new ArgumentException("no active Background");
+                board.OnPointerClick(new PointerEventData());
                 break;
             case "click":
                 Click(words[1], words[2], words.Skip(3).ToArray());

@@ -3,15 +3,16 @@ using System.Linq;
 using UnityEngine;
 
 /// <summary>
-/// The engine player's part: builds the scenes, loads "Game" and plays typed commands from standard
-/// input until it ends or the game quits. `endless` as an argument plays endless mode.
+/// The engine player's part: builds the scenes, starts at "MainMenu", loads "Game" and plays typed
+/// commands from standard input until it ends or the game quits. `endless` as an argument plays
+/// endless mode once it is bought.
 /// </summary>
 public static class Program
 {
     public static void Main(string[] args)
     {
-        Scenes.Register(args.Contains("endless") ? GameManager.GamePlayMode.Infinity : GameManager.GamePlayMode.Classic);
-        EngineHost.Load("Game");
+        Scenes.Register();
+        Scenes.Play(args.Contains("endless"));
         EngineHost.Frame(1f / 60);
         Console.Write(Player.State());
         string line;

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using CalsaRa;
 using UnityEngine;
@@ -13,12 +14,28 @@ public static class Scenes
 
     public static GameObject orbPrefab;
 
-    public static void Register(GameManager.GamePlayMode mode)
+    public static void Register()
     {
-        EngineHost.Register("Game", () => Game(mode));
+        EngineHost.Register("Game", Game);
         EngineHost.Register("MainMenu", MainMenu);
         // The scripts of the game over scene are not part of this code: it shows the menu.
         EngineHost.Register("GameOver", MainMenu);
+    }
+
+    /// <summary>
+    /// What the menu's play buttons do: starts at "MainMenu", which makes the persistent objects, sets
+    /// the play mode and loads "Game". Endless mode is played only once it is bought.
+    /// </summary>
+    public static void Play(bool endless)
+    {
+        EngineHost.Load("MainMenu");
+        if (endless && !GameSettings.settings.endlessmode)
+        {
+            Console.WriteLine("endless mode is locked until it is bought; playing Classic");
+            endless = false;
+        }
+        GameManager.instance.gameMode = endless ? GameManager.GamePlayMode.Infinity : GameManager.GamePlayMode.Classic;
+        EngineHost.Load("Game");
     }
 
     static T Make<T>(string name, Transform parent = null, float x = 0, float y = 0) where T : Component, new()
@@ -54,11 +71,10 @@ public static class Scenes
         return new List<AnimateData> { new AnimateData { list = list, dirStart = direction, dirOut = direction } };
     }
 
-    static void Persistent(GameManager.GamePlayMode mode)
+    static void Persistent()
     {
         Make<GameSettings>("GameSettings");
         var manager = Make<GameManager>("GameManager");
-        manager.gameMode = mode;
         manager.sprites = new Sprite[GameManager.Colors.Length + 1];
         for (int i = 0; i < manager.sprites.Length; i++) manager.sprites[i] = new Sprite();
         manager.gameObject.AddComponent<SoundManager>().sounds = new[] {
@@ -92,9 +108,9 @@ public static class Scenes
         return particle;
     }
 
-    static void Game(GameManager.GamePlayMode mode)
+    static void Game()
     {
-        Persistent(mode);
+        Persistent();
         var camera = Make<Camera>("Main Camera", null, 0, 0);
         camera.gameObject.tag = "MainCamera";
         camera.transform.position = new Vector3(0, 0, -10);
@@ -177,15 +193,20 @@ public static class Scenes
         pause.data = Slide(AnimateData.UIADirection.UIAUp, pause.sound, pause.music);
 
         var prompt = Make<Continue>("Continue");
-        Hidden(prompt);
+        // Its script fades in its parts and leaves the group's alpha alone.
+        Hidden(prompt).alpha = 1;
         var background = Make<Image>("Background", prompt.transform);
         background.color = Color.clear;
         prompt.background = background.rectTransform;
-        prompt.progressBar = Make<Image>("ProgressBar", prompt.transform, 540, 1000).rectTransform;
+        var progressBar = Make<Image>("ProgressBar", prompt.transform, 540, 1000);
+        progressBar.color = new Color(1, 1, 1, 0);
+        prompt.progressBar = progressBar.rectTransform;
         prompt.progressBar.gameObject.AddComponent<CPProgressBar>();
         prompt.buttons = Make<RectTransform>("Buttons", prompt.transform, 540, 700);
         prompt.buttons.localScale = Vector3.zero;
-        prompt.title = Make<Text>("Title", prompt.transform, 540, 1200).rectTransform;
+        var title = Make<Text>("Title", prompt.transform, 540, 1200);
+        title.color = new Color(1, 1, 1, 0);
+        prompt.title = title.rectTransform;
         prompt.contour = contour;
         prompt.gameplay = gamePlay;
         gamePlay.continueScript = prompt;
@@ -198,7 +219,7 @@ public static class Scenes
 
     static void MainMenu()
     {
-        Persistent(GameManager.GamePlayMode.Classic);
+        Persistent();
 
         var settings = Make<Settings>("Settings");
         Hidden(settings);
@@ -217,7 +238,8 @@ public static class Scenes
         xp.particlePosition = xp.transform;
 
         var levelingUp = Make<Levelingup>("Levelingup");
-        Hidden(levelingUp);
+        // Its script slides its items in and leaves the group's alpha alone.
+        Hidden(levelingUp).alpha = 1;
         levelingUp.data = Slide(AnimateData.UIADirection.UIAUp, Make<Text>("LevelUpText", levelingUp.transform, 540, 960));
 
         var endless = Make<EndlessButton>("EndlessButton", null, 540, 600);

@@ -8,10 +8,10 @@ using Object = UnityEngine.Object;
 /// <summary>The jobs as a player reaches them: the example's scenes and typed commands.</summary>
 public class SceneTests : EngineTest
 {
-    static void Start(GameManager.GamePlayMode mode = GameManager.GamePlayMode.Classic)
+    static void Start(bool endless = false)
     {
-        Scenes.Register(mode);
-        EngineHost.Load("Game");
+        Scenes.Register();
+        Scenes.Play(endless);
     }
 
     static void Do(params string[] lines)
@@ -69,9 +69,14 @@ public class SceneTests : EngineTest
     }
 
     [Fact]
-    public void EndlessModeShowsInfiniteLaps()
+    public void EndlessModeIsLockedUntilBoughtThenShowsInfiniteLaps()
     {
-        Start(GameManager.GamePlayMode.Infinity);
+        Start(endless: true);
+        Do("wait 4");
+        Assert.Contains("endless mode is locked until it is bought", console.ToString());
+        Assert.Equal("10", Text("Laps"));
+        GameSettings.settings.endlessmode = true;
+        Start(endless: true);
         Do("wait 4");
         Assert.Equal("∞", Text("Laps"));
         Assert.True(Pivot.laps > 99990);
@@ -242,6 +247,7 @@ public class SceneTests : EngineTest
         Start();
         Do("wait 1", "load MainMenu", "click Shop OnVideoDiscard");
         Assert.Equal(4, GameSettings.settings.discard);
+        Assert.Equal("no active Background", Assert.Throws<ArgumentException>(() => Do("tap")).Message);
     }
 
     [Fact]
@@ -263,12 +269,14 @@ public class SceneTests : EngineTest
         Start();
         Do("load MainMenu");
         var item = GameObject.Find("LevelUpText").transform;
+        var group = GameObject.Find("Levelingup").GetComponent<CanvasGroup>();
         float home = item.position.y;
         Do("click Levelingup Init", "wait 2");
         Assert.Equal(home, item.position.y, 2);
+        Assert.Equal(1, group.alpha);
         Do("click Levelingup OnClose", "wait 2");
         Assert.True(item.position.y > Screen.height);
-        Assert.False(GameObject.Find("Levelingup").GetComponent<CanvasGroup>().interactable);
+        Assert.False(group.interactable);
     }
 
     [Fact]
@@ -286,10 +294,15 @@ public class SceneTests : EngineTest
     {
         Start();
         Do("wait 4");
+        var title = GameObject.Find("Title").GetComponent<Text>();
+        Assert.Equal(0, title.color.a);
         float laps = Pivot.laps;
         Do("click Continue Disappear");
         Assert.True(Pivot.laps > laps + 5.9f);
-        Do("click Continue Init", "wait 6");
+        Do("click Continue Init", "wait 2");
+        // What is seen of the title: its own alpha times its group's.
+        Assert.Equal(1, title.color.a * GameObject.Find("Continue").GetComponent<CanvasGroup>().alpha, 2);
+        Do("wait 4");
         Assert.Equal("Game", EngineHost.scene);
         Assert.True(Saw(() => EngineHost.scene == "GameOver", 4));
     }
