@@ -27,8 +27,7 @@ public static class Player
                 EngineHost.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
                 return;
             case "tap":
-                var board = Object.FindObjectOfType<Background>() ?? throw new ArgumentException("no active Background");
-                board.OnPointerClick(new PointerEventData());
+                ((Background)Active(typeof(Background))).OnPointerClick(new PointerEventData());
                 break;
             case "click":
                 Click(words[1], words[2], words.Skip(3).ToArray());
@@ -51,12 +50,17 @@ public static class Player
     /// <summary>What a button wired in a scene does: calls the public method of the active component.</summary>
     static void Click(string component, string method, string[] args)
     {
-        var target = Object.FindObjectOfType(Type(component)) ?? throw new ArgumentException("no active " + component);
+        var target = Active(Type(component));
         var info = target.GetType().GetMethods().First(m => m.Name == method && m.GetParameters().Length == args.Length);
         var values = info.GetParameters().Select((p, i) => typeof(Object).IsAssignableFrom(p.ParameterType)
             ? Object.FindObjectOfType(Type(args[i]))
             : Convert.ChangeType(args[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
         info.Invoke(target, values);
+    }
+
+    static Object Active(Type type)
+    {
+        return Object.FindObjectOfType(type) ?? throw new ArgumentException("no active " + type.Name);
     }
 
     static Type Type(string name)

@@ -39,7 +39,13 @@ namespace UnityEngine
             loading = true;
             try { builders[sceneName](); }
             finally { loading = false; }
-            foreach (var go in objects.Except(before).ToList())
+            Wake(objects.Except(before).ToList());
+        }
+
+        /// <summary>Awake and OnEnable for every behaviour of the objects that is active in the scene.</summary>
+        internal static void Wake(IEnumerable<GameObject> gameObjects)
+        {
+            foreach (var go in gameObjects)
                 foreach (var mb in go.Behaviours())
                     if (mb && go.activeInHierarchy) mb.Wake();
         }

@@ -197,9 +197,7 @@ namespace UnityEngine
         internal void Activate()
         {
             if (!EngineHost.Live(this) || !activeInHierarchy) return;
-            foreach (var go in transform.Tree())
-                foreach (var mb in go.Behaviours())
-                    if (mb && go.activeInHierarchy) mb.Wake();
+            EngineHost.Wake(transform.Tree());
         }
     }
 
