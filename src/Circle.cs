@@ -89,7 +89,7 @@ public class Circle : MonoBehaviour
        
         LeanTween.scale(gameObject, Vector3.one, 1f).
             setEaseOutElastic().setDelay(delay);
-        Color newColor = new Color(25.5f,25.5f,25.5f,0.5f);
+        Color newColor = new Color(0.1f,0.1f,0.1f,0.5f);
         LeanTween.color(bgSprite, newColor, .9f)
             .setDelay(delay);
 

@@ -49,7 +49,10 @@ public class GameSettings : MonoBehaviour {
 				PlayerPrefs.SetInt("rewarded", 0);
 			}
 
-			if (data.highscore >= value) return;
+			if (data.highscore >= value) {
+				Save();
+				return;
+			}
 			data.highscore = value;
 			Save();
 			var score = settings.highscore;

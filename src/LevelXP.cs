@@ -77,7 +77,7 @@ public class LevelXP : MonoBehaviour {
     void Particle() {
         if (levelupParticle == null || particlePosition == null) return;
         var go = (GameObject)GameObject.Instantiate(levelupParticle,
-                    transform.position,
+                    particlePosition.position,
                     Quaternion.identity,
                     transform);
 

@@ -33,7 +33,6 @@ public class Pause : UIAnimation, IPointerClickHandler
     }
 
     public void OnQuit() {
-        GameManager.instance.soundManager.Tap();
         OnClose();
         LeanTween.delayedCall(1, () =>
         {

@@ -77,6 +77,9 @@ public class AdDisplayer : MonoBehaviour
 
         // Unsubscribe from interstitial ad events.
         Advertising.InterstitialAdCompleted -= InterstitialAdCompletedHandler;
+
+        // Unsubscribe from the event fired when ads are removed
+        Advertising.AdsRemoved -= AdsRemovedHandler;
     }
 
     /// <summary>
