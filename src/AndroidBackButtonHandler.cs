@@ -12,8 +12,6 @@ public class AndroidBackButtonHandler : MonoBehaviour
     public string yesButton = "Yes";
     public string noButton = "No";
 
-    static System.Action<int> uo = null;
-
     void Update()
     {
         if(Input.GetKeyUp(KeyCode.Escape))
@@ -23,15 +21,15 @@ public class AndroidBackButtonHandler : MonoBehaviour
             if (exitAlert != null)
             {
                 exitAlert.OnComplete += delegate(int button) {
-    // Button 0 is the yes button and quits; button 1 leaves the game running.
-    switch (button) {
-        case 0:
-            Application.Quit();
-            break;
-        case 1:
-            break;
-    }
-};
+                    // Button 0 is the yes button and quits; button 1 leaves the game running.
+                    switch (button) {
+                        case 0:
+                            Application.Quit();
+                            break;
+                        case 1:
+                            break;
+                    }
+                };
             }
         }
     }
