@@ -13,7 +13,7 @@ public class GameLevel : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		_center = (Vector2)startPosition.position;
+		_center = startPosition.position;
 		// Three rings give 1 + 6 + 12 = 19 slots.
 		circleList = CreateCircleArea (3);
 	}
@@ -125,7 +125,7 @@ public class GameLevel : MonoBehaviour {
 
 	float AngleForIndex (int idx, float count) {
 		// E.g. index 3 of 12 gives 90 degrees; the result is in radians.
-		return (float)idx / count * 360.0f * Mathf.Deg2Rad;
+		return idx / count * 360.0f * Mathf.Deg2Rad;
 	}
 
 	Vector2 VectorForAngle (float angle, int area) {

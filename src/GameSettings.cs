@@ -55,9 +55,7 @@ public class GameSettings : MonoBehaviour {
 			}
 			data.highscore = value;
 			Save();
-			var score = settings.highscore;
-			int storedScore = (int)score;
-			ScoreReporter.Instance.ReportScore(storedScore, "leaderboard_orb_2048__best_score");
+			ScoreReporter.Instance.ReportScore((int)settings.highscore, "leaderboard_orb_2048__best_score");
 		}
 	}
 	

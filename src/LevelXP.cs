@@ -76,7 +76,7 @@ public class LevelXP : MonoBehaviour {
 
     void Particle() {
         if (levelupParticle == null || particlePosition == null) return;
-        var go = (GameObject)GameObject.Instantiate(levelupParticle,
+        var go = GameObject.Instantiate(levelupParticle,
                     particlePosition.position,
                     Quaternion.identity,
                     transform);

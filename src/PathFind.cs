@@ -39,8 +39,7 @@ public class PathFind
     {
         List<Circle> neighbors = curr.transform.parent.gameObject.GetComponent<Circle>().neighbors;
 
-        var temp = neighbors.Select(i => i.GetChild()).Where(i => i != null && i.number == curr.number && i != except).ToList();
-        return temp;
+        return neighbors.Select(i => i.GetChild()).Where(i => i != null && i.number == curr.number && i != except).ToList();
     }
 }
 

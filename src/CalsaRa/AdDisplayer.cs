@@ -103,9 +103,8 @@ public class AdDisplayer : MonoBehaviour
             Debug.Log("High Score 2x: "+GameSettings.settings.highscore);
             Debug.Log("Today High Score 2x: "+GameSettings.settings.todayshigh);
             Debug.Log("Rewarded\tad\thas\tcompleted.\tThe\tuser\tshould\tbe\trewarded\tnow.");
-            var score = GameSettings.settings.highscore;
             // The doubled high score is cast to int before reporting to the leaderboard.
-            ScoreReporter.Instance.ReportScore((int)score,"leaderboard_orb_2048__best_score");
+            ScoreReporter.Instance.ReportScore((int)GameSettings.settings.highscore,"leaderboard_orb_2048__best_score");
             break;
 
             case "swap":
