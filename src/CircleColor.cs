@@ -140,7 +140,7 @@ public class CircleColor : MonoBehaviour {
 		transform.localScale = Vector3.one * 0.75f;
 
 		LTSeq seq = LeanTween.sequence (true);
-		seq.append (LeanTween.scale (gameObject, new Vector3(1f, 1f, 1f), 0.2f));
+		seq.append (LeanTween.scale (gameObject, Vector3.one, 0.2f));
 		// The orb is parented to the slot when the move starts, not when it ends, so match
 		// searches already see it in place.
 		seq.append (Utilities.MoveTo(gameObject, parent.gameObject, speed).setOnStart(delegate() {

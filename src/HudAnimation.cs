@@ -41,7 +41,7 @@ public class HudAnimation : UIAnimation
 
 	private void PanelAnimation(UIAEvent e, System.Action action)
 	{
-		panel.localScale = (e == UIAEvent.UIAIn) ? new Vector3(1f, 0f, 1f) : new Vector3(1f, 1f, 1f);
+		panel.localScale = (e == UIAEvent.UIAIn) ? new Vector3(1f, 0f, 1f) : Vector3.one;
 		float dest = (e == UIAEvent.UIAIn) ? 1f : 0f;
 
 		var desc = LeanTween.scale(panel, new Vector3(1f, dest, 1f), 0.8f);
