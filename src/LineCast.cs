@@ -13,34 +13,34 @@ public class LineCast
 
     public Circle NearestCircle(CircleColor toCircle, List<List<Circle>> list)
     {
-        Circle obj = null;
+        Circle nearest = null;
 
         int rows = toCircle.Row;
         int toRows = rows >= 0 ? rows : list.Count;
 
-        System.Func<List<Circle>, Circle> evalObj = (arg) =>
+        System.Func<List<Circle>, Circle> firstEmpty = (circles) =>
         {
-            foreach (Circle obj1 in arg)
+            foreach (Circle circle in circles)
             {
-                if (obj1.hasChild)
+                if (circle.hasChild)
                 {
                     continue;
                 }
                 else
                 {
-                    return obj1;
+                    return circle;
                 }
             }
 
             return null;
         };
 
-        for (int r = 0; r < toRows && obj == null; r++)
+        for (int r = 0; r < toRows && nearest == null; r++)
         {
-            obj = evalObj(list[r].OrderBy(c => c.CostTo(toCircle.transform)).ToList().GetRange(0, Mathf.Min(list[r].Count, 2)));
+            nearest = firstEmpty(list[r].OrderBy(c => c.CostTo(toCircle.transform)).ToList().GetRange(0, Mathf.Min(list[r].Count, 2)));
         }
 
-        return obj;
+        return nearest;
 
     }
 

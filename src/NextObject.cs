@@ -51,14 +51,14 @@ public class NextObject : MonoBehaviour
 
     private CircleColor Convert(CircleColor node, GameObject obj, bool prev = true)
     {
-        CircleColor bala = Instantiate(obj, Vector3.zero, Quaternion.identity).GetComponent<CircleColor>();
-        bala.number = node.number;
+        CircleColor circle = Instantiate(obj, Vector3.zero, Quaternion.identity).GetComponent<CircleColor>();
+        circle.number = node.number;
         if (prev)
         {
-            bala.SetPreviousNumber(node.number);
+            circle.SetPreviousNumber(node.number);
         }
 
-        return bala;
+        return circle;
     }
 
     private void AddChild(GameObject child)
