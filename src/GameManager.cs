@@ -50,10 +50,10 @@ public class GameManager : MonoBehaviour {
 
 	void Init () {
 		soundManager = gameObject.GetComponent<SoundManager> ();
-		iapManager = InititalizeIAP ();
+		iapManager = InitializeIAP ();
 	}
 
-	IAPManager InititalizeIAP () {
+	IAPManager InitializeIAP () {
 		return new IAPManager (new List<IAPProduct> () {
 			new IAPProduct (Constants.IAP_ENDLESS_MODE, ProductType.Consumable)});
 	}

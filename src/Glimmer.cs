@@ -42,17 +42,17 @@ public class Glimmer : MonoBehaviour
     {
         if (_glimmer == null || _rt == null) { return; }
 
-        _glimmer.position = _rt.position + GetPostion();
+        _glimmer.position = _rt.position + GetPosition();
         LTSeq seq = LeanTween.sequence(true);
 
         seq.append(delay);
-        seq.append(LeanTween.move(_glimmer, GetPostion(-1f), 1f));
+        seq.append(LeanTween.move(_glimmer, GetPosition(-1f), 1f));
         seq.append(Animate);
 
         _id = seq.id;
     }
 
-    Vector3 GetPostion(float mult = 1f) {
+    Vector3 GetPosition(float mult = 1f) {
         return new Vector3(-_rt.rect.size.x, _rt.rect.size.y * 0.5f, 0) * mult;
     }
 

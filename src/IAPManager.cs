@@ -18,7 +18,7 @@ public class IAPProduct {
 public class IAPManager: IStoreListener {
     //Define Actions
     public Action<Product> handleSuccessPurchase;
-    public Action<Product> handleFaliedPurchase;
+    public Action<Product> handleFailedPurchase;
 
     List<IAPProduct> products;
 
@@ -145,8 +145,8 @@ public class IAPManager: IStoreListener {
 	public void OnPurchaseFailed(Product product, PurchaseFailureReason failureReason)
 	{
 
-        if (handleFaliedPurchase != null) {
-            handleFaliedPurchase(product);
+        if (handleFailedPurchase != null) {
+            handleFailedPurchase(product);
         }
 
         Debug.Log(string.Format("OnPurchaseFailed: FAIL. Product: '{0}', PurchaseFailureReason: {1}", product.definition.storeSpecificId, failureReason));

@@ -41,7 +41,7 @@ public class PivotRotation : MonoBehaviour {
         set {
             if (_play == value) return;
             _play = value;
-            enableTale = _play;
+            enableTail = _play;
 
             Play(_play);
             if (stateDidChanged != null) stateDidChanged(_play);
@@ -104,7 +104,7 @@ public class PivotRotation : MonoBehaviour {
         }
     }
 
-    public bool enableTale{
+    public bool enableTail{
         get { return _enableTail; }
         set{
             _enableTail = value;
@@ -133,7 +133,7 @@ public class PivotRotation : MonoBehaviour {
         // Backing fields are set directly, so no events fire and the pivot is not rotated here.
         _laps = lapCount;
         _lapsInt = lapCount - 1;
-        enableTale = false;
+        enableTail = false;
 
     }
 

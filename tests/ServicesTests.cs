@@ -94,7 +94,7 @@ public class ServicesTests : EngineTest
         var failed = new List<string>();
         var iap = new IAPManager(new List<IAPProduct> { new IAPProduct(Constants.IAP_ENDLESS_MODE, ProductType.Consumable) });
         iap.handleSuccessPurchase = p => paid.Add(p.definition.id);
-        iap.handleFaliedPurchase = p => failed.Add(p.definition.id);
+        iap.handleFailedPurchase = p => failed.Add(p.definition.id);
 
         Assert.Equal(Constants.IAP_ENDLESS_MODE, iap.ProductForId(Constants.IAP_ENDLESS_MODE).definition.id);
         Assert.Null(iap.ProductForId("other"));
